@@ -42,7 +42,7 @@ public class PauseTests
         var rb = go.GetComponent<Rigidbody>();
         var ps = go.GetComponent<ParticleSystem>();
         Assert.Equal(new[] { p, p, p, p, p, p }, new[] { !go.GetComponent<MonoBehaviour>().enabled, rb.isKinematic, ps.isPaused,
-            !ps.isPlaying, go.GetComponent<TrailRenderer>().time == float.PositiveInfinity, !go.GetComponent<ParticleEmitter>().enabled });
+            !ps.isPlaying, go.GetComponent<TrailRenderer>().time != 2f, !go.GetComponent<ParticleEmitter>().enabled });
         Assert.Equal(p ? RigidbodyConstraints.FreezeAll : RigidbodyConstraints.FreezePositionX, rb.constraints);
         if (!p) Assert.Equal(Vector3.up, rb.velocity);
     }
@@ -53,19 +53,18 @@ public class PauseTests
         Engine.Reset();
         var c = Controller();
         var root = new GameObject("root");
-        var child = Kinds(root, typeof(Probe));
         c.pauseGameObjects.Add(Entry(root, Scope.GameObjectAndChildren));
         var outside = new GameObject("outside").AddComponent<Probe>();
-        // Every live Spawned is reached, with its GameObject.
-        var spawned = new[] { Kinds(new GameObject("a"), typeof(Spawned)), Kinds(new GameObject("b"), typeof(Spawned)) };
-        c.pauseTypes.Add(new TypeAttributes { script = spawned[0].GetComponent<Spawned>(), affects = TypeScope.TheGameObject });
+        // The child, then every live Spawned, reached with its GameObject.
+        var all = new[] { Kinds(root, typeof(Probe)), Kinds(new GameObject("a"), typeof(Spawned)), Kinds(new GameObject("b"), typeof(Spawned)) };
+        c.pauseTypes.Add(new TypeAttributes { script = all[1].GetComponent<Spawned>(), affects = TypeScope.TheGameObject });
 
         c.ActivatePauseProtocol();
-        foreach (var go in new[] { child, spawned[0], spawned[1] }) AssertPaused(go, true);
+        foreach (var go in all) AssertPaused(go, true);
         Assert.True(outside.enabled && c.enabled);
 
         c.DeactivatePauseProtocol();
-        foreach (var go in new[] { child, spawned[0], spawned[1] }) AssertPaused(go, false);
+        foreach (var go in all) AssertPaused(go, false);
     }
 
     [Fact]

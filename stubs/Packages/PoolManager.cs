@@ -34,7 +34,11 @@ namespace PathologicalGames {
             if (item) {
                 despawned.Remove(item);
             } else {
+                // Made inactive, so it wakes only once placed under the pool.
+                bool active = prefab.activeSelf;
+                prefab.SetActive(false);
                 item = Instantiate(prefab).transform;
+                prefab.SetActive(active);
                 prefabOf[item] = prefab;
             }
             item.SetParent(transform);
