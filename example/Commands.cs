@@ -54,7 +54,7 @@ public static class Commands
     static string Click(string method)
     {
         bool wired = false;
-        foreach (ClickTarget target in UnityEngine.Object.FindObjectsOfType(typeof(ClickTarget)))
+        foreach (ClickTarget target in Camera.main.GetComponentsInChildren<ClickTarget>(true))
         {
             if (target.method != method) { continue; }
             wired = true;

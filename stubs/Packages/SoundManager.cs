@@ -18,7 +18,7 @@ public static class SoundManager {
     // singleton, delay and the ducking arguments are accepted but have no effect here.
     public static void PlaySFX(AudioClip clip, bool singleton, float delay, float volume, float pitch, Vector3 location,
             Transform parent = null, SoundDuckingSetting ducking = SoundDuckingSetting.DoNotDuck, float duckStart = 0f, float duckEnd = 1f) {
-        var go = new GameObject("SFX " + clip.name);
+        var go = new GameObject("SFX");
         go.transform.position = location;
         if (parent) go.transform.SetParent(parent);
         var source = go.AddComponent<AudioSource>();

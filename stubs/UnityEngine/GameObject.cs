@@ -164,7 +164,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour) { World.Refresh((MonoBehaviour)this); }
             }
         }
-        public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
     }
 
     public class Coroutine
@@ -185,7 +184,5 @@ namespace UnityEngine
             if (World.Step(this, co)) { coroutines.Add(co); }
             return co;
         }
-
-        public void StopAllCoroutines() { coroutines.Clear(); }
     }
 }

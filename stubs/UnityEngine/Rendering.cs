@@ -61,7 +61,6 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [NonSerialized] bool playing, paused;
-        public bool playOnAwake = true;
         public float duration = 1f;
 
         public struct MainModule
@@ -100,7 +99,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
         [NonSerialized] bool playing;
 
         public bool isPlaying { get { return playing; } }

@@ -10,8 +10,6 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime { get { return Engine.FrameTime * timeScale; } }
-        public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-        public static float fixedDeltaTime { get { return Engine.FrameTime; } }
         public static float time { get; private set; }
         public static int frameCount { get; private set; }
 
