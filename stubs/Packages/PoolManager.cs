@@ -2,16 +2,20 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace PathologicalGames {
-    public static class PoolManager {
+namespace PathologicalGames
+{
+    public static class PoolManager
+    {
         public static readonly Dictionary<string, SpawnPool> Pools = new Dictionary<string, SpawnPool>();
 
-        static PoolManager() {
+        static PoolManager()
+        {
             Engine.OnReset += () => Pools.Clear();
         }
     }
 
-    public class SpawnPool : MonoBehaviour {
+    public class SpawnPool : MonoBehaviour
+    {
         public string poolName;
 
         private readonly Dictionary<Transform, GameObject> prefabOf = new Dictionary<Transform, GameObject>();
@@ -19,21 +23,27 @@ namespace PathologicalGames {
         private readonly List<Transform> despawned = new List<Transform>();
         private readonly List<KeyValuePair<Transform, float>> timers = new List<KeyValuePair<Transform, float>>();
 
-        void Awake() {
+        void Awake()
+        {
             PoolManager.Pools[poolName] = this;
         }
 
-        void OnDestroy() {
+        void OnDestroy()
+        {
             SpawnPool p;
             if (PoolManager.Pools.TryGetValue(poolName, out p) && ReferenceEquals(p, this)) PoolManager.Pools.Remove(poolName);
         }
 
-        public Transform Spawn(GameObject prefab, Vector3 pos, Quaternion rot) {
+        public Transform Spawn(GameObject prefab, Vector3 pos, Quaternion rot)
+        {
             despawned.RemoveAll(t => !t);
             Transform item = despawned.Find(t => prefabOf[t] == prefab);
-            if (item) {
+            if (item)
+            {
                 despawned.Remove(item);
-            } else {
+            }
+            else
+            {
                 // Made inactive, so it wakes only once placed under the pool.
                 bool active = prefab.activeSelf;
                 prefab.SetActive(false);
@@ -49,22 +59,26 @@ namespace PathologicalGames {
             return item;
         }
 
-        public void Despawn(Transform item) {
+        public void Despawn(Transform item)
+        {
             timers.RemoveAll(x => x.Key == item);
             if (!spawned.Remove(item)) return;
             item.gameObject.SetActive(false);
             despawned.Add(item);
         }
 
-        public void Despawn(Transform item, float seconds) {
+        public void Despawn(Transform item, float seconds)
+        {
             timers.Add(new KeyValuePair<Transform, float>(item, seconds));
         }
 
-        public bool IsSpawned(Transform item) {
+        public bool IsSpawned(Transform item)
+        {
             return spawned.Contains(item);
         }
 
-        void Update() {
+        void Update()
+        {
             for (int i = 0; i < timers.Count; i++) timers[i] = new KeyValuePair<Transform, float>(timers[i].Key, timers[i].Value - Time.deltaTime);
             foreach (var x in timers.FindAll(x => x.Value <= 0.0001f)) Despawn(x.Key);
         }

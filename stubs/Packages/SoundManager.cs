@@ -3,10 +3,12 @@ using UnityEngine;
 
 public enum SoundDuckingSetting { DoNotDuck }
 
-public static class SoundManager {
+public static class SoundManager
+{
     private static float music = 1f, sfx = 1f;
 
-    static SoundManager() {
+    static SoundManager()
+    {
         Engine.OnReset += () => music = sfx = 1f;
     }
 
@@ -17,7 +19,8 @@ public static class SoundManager {
 
     // singleton, delay and the ducking arguments are accepted but have no effect here.
     public static void PlaySFX(AudioClip clip, bool singleton, float delay, float volume, float pitch, Vector3 location,
-            Transform parent = null, SoundDuckingSetting ducking = SoundDuckingSetting.DoNotDuck, float duckStart = 0f, float duckEnd = 1f) {
+            Transform parent = null, SoundDuckingSetting ducking = SoundDuckingSetting.DoNotDuck, float duckStart = 0f, float duckEnd = 1f)
+    {
         var go = new GameObject("SFX");
         go.transform.position = location;
         if (parent) go.transform.SetParent(parent);

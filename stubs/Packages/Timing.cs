@@ -3,9 +3,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace MovementEffects {
-    public class Timing : MonoBehaviour {
-        private class Routine {
+namespace MovementEffects
+{
+    public class Timing : MonoBehaviour
+    {
+        private class Routine
+        {
             public IEnumerator<float> body;
             public float due;
             public bool dead;
@@ -15,16 +18,20 @@ namespace MovementEffects {
         private static float clock;
         private static readonly List<Routine> routines = new List<Routine>();
 
-        static Timing() {
-            Engine.OnReset += () => {
+        static Timing()
+        {
+            Engine.OnReset += () =>
+            {
                 instance = null;
                 clock = 0f;
                 routines.Clear();
             };
         }
 
-        public static void RunCoroutine(IEnumerator<float> body) {
-            if (!instance) {
+        public static void RunCoroutine(IEnumerator<float> body)
+        {
+            if (!instance)
+            {
                 var go = new GameObject("Timing");
                 DontDestroyOnLoad(go);
                 instance = go.AddComponent<Timing>();
@@ -34,34 +41,45 @@ namespace MovementEffects {
             Step(r);
         }
 
-        public static float WaitForSeconds(float seconds) {
+        public static float WaitForSeconds(float seconds)
+        {
             return clock + seconds;
         }
 
-        public static void KillAllCoroutines() {
+        public static void KillAllCoroutines()
+        {
             foreach (var r in routines) r.dead = true;
             routines.Clear();
         }
 
-        private static void Step(Routine r) {
+        private static void Step(Routine r)
+        {
             bool more;
-            try {
+            try
+            {
                 more = r.body.MoveNext();
-            } catch (Exception e) {
+            }
+            catch (Exception e)
+            {
                 Debug.LogError(e);
                 more = false;
             }
-            if (more && !r.dead) {
+            if (more && !r.dead)
+            {
                 r.due = r.body.Current;
-            } else {
+            }
+            else
+            {
                 r.dead = true;
                 routines.Remove(r);
             }
         }
 
-        void Update() {
+        void Update()
+        {
             clock += Time.deltaTime;
-            foreach (var r in routines.ToArray()) {
+            foreach (var r in routines.ToArray())
+            {
                 if (!r.dead && r.due <= clock + 0.0001f) Step(r);
             }
         }

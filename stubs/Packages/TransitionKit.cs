@@ -2,14 +2,17 @@
 using System;
 using UnityEngine;
 
-namespace Prime31.TransitionKit {
-    public class SquaresTransition {
+namespace Prime31.TransitionKit
+{
+    public class SquaresTransition
+    {
         public float duration;
         public Vector2 squareSize;
         public Color squareColor;
     }
 
-    public class TransitionKit : MonoBehaviour {
+    public class TransitionKit : MonoBehaviour
+    {
         private static TransitionKit kit;
         public static event Action onScreenObscured;
 
@@ -17,16 +20,21 @@ namespace Prime31.TransitionKit {
         private float elapsed;
         private bool obscured;
 
-        static TransitionKit() {
-            Engine.OnReset += () => {
+        static TransitionKit()
+        {
+            Engine.OnReset += () =>
+            {
                 kit = null;
                 onScreenObscured = null;
             };
         }
 
-        public static TransitionKit instance {
-            get {
-                if (!kit) {
+        public static TransitionKit instance
+        {
+            get
+            {
+                if (!kit)
+                {
                     var go = new GameObject("TransitionKit");
                     DontDestroyOnLoad(go);
                     kit = go.AddComponent<TransitionKit>();
@@ -35,16 +43,19 @@ namespace Prime31.TransitionKit {
             }
         }
 
-        public void transitionWithDelegate(SquaresTransition transition) {
+        public void transitionWithDelegate(SquaresTransition transition)
+        {
             current = transition;
             elapsed = 0f;
             obscured = false;
         }
 
-        void Update() {
+        void Update()
+        {
             if (current == null) return;
             elapsed += Time.deltaTime;
-            if (!obscured && elapsed >= current.duration / 2f) {
+            if (!obscured && elapsed >= current.duration / 2f)
+            {
                 obscured = true;
                 Action handlers = onScreenObscured;
                 onScreenObscured = null;

@@ -73,11 +73,6 @@ namespace UnityEngine
             foreach (Component c in components) { if (c is T && c) { return (T)(object)c; } }
             return default(T);
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components) { if (type.IsInstanceOfType(c) && c) { return c; } }
-            return null;
-        }
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -143,8 +138,6 @@ namespace UnityEngine
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public bool CompareTag(string tag) { return owner.CompareTag(tag); }

@@ -146,7 +146,7 @@ namespace UnityEngine
         {
             object arg = trigger ? (object)other : new Collision { collider = other };
             string message = trigger ? (entering ? "OnTriggerEnter" : "OnTriggerExit") : "OnCollisionEnter";
-            foreach (MonoBehaviour b in to.GetComponents<MonoBehaviour>()) { World.Send(b, message, arg); }
+            foreach (MonoBehaviour b in to.gameObject.GetComponents<MonoBehaviour>()) { World.Send(b, message, arg); }
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
