@@ -77,7 +77,7 @@ public static class Commands
         return "no " + type + " here";
     }
 
-    static object Field(object target, string name)
+    public static object Field(object target, string name)
     {
         return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
     }

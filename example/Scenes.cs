@@ -17,7 +17,7 @@ public class ClickTarget : MonoBehaviour
 
 public static class Scenes
 {
-    public const int GroundLayer = 8;
+    const int GroundLayer = 8;
 
     public static void Register()
     {
@@ -76,7 +76,7 @@ public static class Scenes
     }
 
     /// <summary>The main camera with the UI manager, the showcase tools and its canvases as children.</summary>
-    public static GameObject MainCamera(bool mission)
+    static GameObject MainCamera(bool mission)
     {
         GameObject cam = Make("Main Camera", null);
         cam.tag = "MainCamera";
@@ -129,8 +129,8 @@ public static class Scenes
         Set(ui, "bulletHitsRound2", new[] { Particles("Bullet Hit 4", menu), Particles("Bullet Hit 5", menu), Particles("Bullet Hit 6", menu) });
         Set(ui, "firingSounds", Clips("Gunshot 1", "Gunshot 2"));
         Set(ui, "logoBG", Make("Logo Background", menu, typeof(RectTransform)));
-        Set(ui, "logoConquest", Text("Logo Word 1", menu, "CONQUEST").gameObject);
-        Set(ui, "logoCombat", Text("Logo Word 2", menu, "COMBAT").gameObject);
+        Set(ui, "logoConquest", Make("Logo Word 1", menu, typeof(RectTransform)));
+        Set(ui, "logoCombat", Make("Logo Word 2", menu, typeof(RectTransform)));
         Transform panel = Make("Menu Panel", menu, typeof(RectTransform)).transform;
         Set(ui, "menuPanel", panel.gameObject);
         Button("Start Game", panel, "Button_StartGame");
@@ -203,7 +203,7 @@ public static class Scenes
     }
 
     /// <summary>A soldier: counted, walking, seeing through its child's trigger, firing pooled bullets.</summary>
-    public static GameObject Soldier(string name, Transform parent, SoldierController.team team, GameObject bullet, GameObject decal)
+    static GameObject Soldier(string name, Transform parent, SoldierController.team team, GameObject bullet, GameObject decal)
     {
         GameObject go = Make(name, parent);
         go.tag = "Soldier";

@@ -1,5 +1,5 @@
 using System.IO;
-using System.Reflection;
+using UnityEngine.SceneManagement;
 using UnityEngine;
 
 /// <summary>Starts a scene as the example does and reaches its objects, for the game's tests.</summary>
@@ -11,6 +11,7 @@ public static class Game
     {
         Engine.Reset();
         Application.persistentDataPath = SaveFolder;
+        Application.dataPath = Path.Combine(SaveFolder, "Assets");
         Scenes.Register();
         Engine.LoadScene(buildIndex);
     }
@@ -31,16 +32,16 @@ public static class Game
 
     public static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
 
-    public static object Field(object target, string name)
+    public static int Scene { get { return SceneManager.GetActiveScene().buildIndex; } }
+
+    /// <summary>Whether a clip whose name starts so is playing.</summary>
+    public static bool Heard(string clip)
     {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { return f.GetValue(target); }
-        }
-        return null;
+        return System.Array.Exists(Object.FindObjectsOfType(typeof(AudioSource)), a => ((AudioSource)a).isPlaying && ((AudioSource)a).clip.name.StartsWith(clip));
     }
 
-    /// <summary>A GameObject the UI manager holds, such as "menuPanel" or "missionComplete".</summary>
-    public static GameObject UI(string field) { return (GameObject)Field(Camera.main.GetComponent<UIManager>(), field); }
+    /// <summary>What the UI manager holds in a field, such as "menuPanel" or "missionTitleText".</summary>
+    public static object Ui(string field) { return Commands.Field(Camera.main.GetComponent<UIManager>(), field); }
+
+    public static GameObject UI(string field) { return (GameObject)Ui(field); }
 }

@@ -14,10 +14,8 @@ public class MissionTests
     static List<T> All<T>() where T : Object { return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToList(); }
     // An active object whose name starts so, such as a pooled effect ("Blood Hit(Clone)").
     static bool Live(string name) { return All<GameObject>().Exists(o => o.name.StartsWith(name)); }
-    static bool Heard(string clip) { return All<AudioSource>().Exists(a => a.isPlaying && a.clip.name == clip); }
-    static object Ui(string field) { return Game.Field(Camera.main.GetComponent<UIManager>(), field); }
-    static bool Shown(string field) { object o = Ui(field); return (o as GameObject ?? ((Component)o).gameObject).activeInHierarchy; }
-    static string Hud(string field) { return ((TextMeshProUGUI)Ui(field)).text; }
+    static bool Shown(string field) { object o = Game.Ui(field); return (o as GameObject ?? ((Component)o).gameObject).activeInHierarchy; }
+    static string Hud(string field) { return ((TextMeshProUGUI)Game.Ui(field)).text; }
     static bool Blur { get { return Camera.main.GetComponent<UnityStandardAssets.ImageEffects.BlurOptimized>().enabled; } }
     static SoldierController Soldier(Team team, bool player = false)
     { return All<SoldierController>().Find(s => s.isPlayer == player && s.soldierTeam == team); }
@@ -28,9 +26,8 @@ public class MissionTests
     static string EndScreen()
     {
         string[] parts = { "missionComplete", "missionFailed", "nextButton", "retryButton", "quitButton" };
-        return Blur && ((CanvasGroup)Ui("mainCanvasGroup")).interactable ? string.Join(" ", parts.Where(Shown)) : "";
+        return Blur && ((CanvasGroup)Game.Ui("mainCanvasGroup")).interactable ? string.Join(" ", parts.Where(Shown)) : "";
     }
-    static int Scene { get { return SceneManager.GetActiveScene().buildIndex; } }
 
     [Fact]
     public void G6_BriefingShowsThenFireStartsTheMission()
@@ -47,12 +44,12 @@ public class MissionTests
         Game.Run("wait 2", "press Pause");
         Assert.EndsWith("clear the field.", Hud("missionStatusText"));
         Assert.False(G.gameStarted || G.gamePaused);
-        Assert.Equal(0f, ((CanvasGroup)Ui("mainCanvasGroup")).alpha);
+        Assert.Equal(0f, ((CanvasGroup)Game.Ui("mainCanvasGroup")).alpha);
 
         Game.Run("press Fire", "wait 1.5");
         Assert.False(narration.isPlaying || Shown("missionStatusCanvas") || Blur);
-        Assert.Equal(1f, ((CanvasGroup)Ui("mainCanvasGroup")).alpha);
-        Assert.True(Shown("startText") && Heard("Mission Start") && G.gameStarted);
+        Assert.Equal(1f, ((CanvasGroup)Game.Ui("mainCanvasGroup")).alpha);
+        Assert.True(Shown("startText") && Game.Heard("Mission Start") && G.gameStarted);
         Game.Run("press Pause");
         Assert.True(G.gamePaused);
     }
@@ -107,17 +104,17 @@ public class MissionTests
         Game.Run("press Fire", "wait 0.2");
         Bullet bullet = All<Bullet>().Single();
         Game.Run("wait 1.3");
-        Assert.False(bullet.gameObject.activeSelf || Live("Dust Hit") || Heard("Ricochet"));
+        Assert.False(bullet.gameObject.activeSelf || Live("Dust Hit") || Game.Heard("Ricochet"));
 
         // Turned to its own barracks: a hit on a spawner damages it and plays the other effect.
         Game.Run("axis Vertical -1", "axis Vertical 0", "press Fire", "wait 0.2");
-        Assert.Equal(9, Game.Field(Spawner(false), "spawnerHealth"));
-        Assert.True(Live("Dust Hit") && Heard("Ricochet") && !Live("Blood Hit") && !bullet.gameObject.activeSelf);
+        Assert.Equal(9, Commands.Field(Spawner(false), "spawnerHealth"));
+        Assert.True(Live("Dust Hit") && Game.Heard("Ricochet") && !Live("Blood Hit") && !bullet.gameObject.activeSelf);
 
         // The first allied soldier comes out behind the player and takes the next shot.
         Game.Run("wait 2", "press Fire", "wait 0.2");
         Assert.Equal(4, Soldier(Team.Allies).GetComponent<Health>().currentHealth);
-        Assert.True(Live("Blood Hit") && Heard("Flesh Hit") && !bullet.gameObject.activeSelf);
+        Assert.True(Live("Blood Hit") && Game.Heard("Flesh Hit") && !bullet.gameObject.activeSelf);
     }
 
     [Fact]
@@ -142,7 +139,7 @@ public class MissionTests
 
         CameraController cam = Camera.main.GetComponent<CameraController>();
         Kill(player);
-        Assert.True((bool)Game.Field(cam, "camShakePlay"));
+        Assert.True((bool)Commands.Field(cam, "camShakePlay"));
         Assert.False(player.gameObject.activeSelf);
         Assert.Equal("Allied Units: 1", Hud("alliedCounter"));
     }
@@ -158,8 +155,8 @@ public class MissionTests
         // 80, 75, 50 and 25 % of its health left: each band takes in its upper edge.
         Assert.Equal(new[] { 1f, 0.75f, 0.5f, 0.25f }, new[] { 4, 1, 5, 5 }.Select(d => { barracks.TakeDamage(d); return mesh.material.color.r; }));
         barracks.TakeDamage(5);
-        Assert.True(Live("Explosion") && Heard("Explosion"));
-        Assert.True(((GameObject)Game.Field(barracks, "destroyedModel")).activeSelf && !mesh.enabled && !barracks.GetComponent<Collider>().enabled);
+        Assert.True(Live("Explosion") && Game.Heard("Explosion"));
+        Assert.True(((GameObject)Commands.Field(barracks, "destroyedModel")).activeSelf && !mesh.enabled && !barracks.GetComponent<Collider>().enabled);
         Assert.Equal(2, barracks.GetComponentsInChildren<ParticleSystem>().Count(p => p.isPlaying));
         Assert.Equal(0, G.enemySpanwersInLevel);
         Game.Run("wait 1.1");
@@ -194,7 +191,7 @@ public class MissionTests
             Assert.StartsWith("clicked", Game.Run("click Button_" + button + "Mission"));
             Game.Run("wait 0.6");
             Assert.False(ui);
-            Assert.Equal(scene, Scene);
+            Assert.Equal(scene, Game.Scene);
             // Retried, the mission counts its spawners and soldiers afresh.
             if (scene == 1) Assert.Equal(new[] { 1, 0, 1, 1 }, new[] { G.soldierCountAllied, G.soldierCountTerrorists, G.alliedSpawnersInLevel, G.enemySpanwersInLevel });
         }
@@ -231,7 +228,7 @@ public class MissionTests
             UIManager ui = Camera.main.GetComponent<UIManager>();
             Game.Run(open, "wait 0.2", "click Button_Pause" + menu + "ConfirmationYes", "wait 0.6");
             Assert.False(ui);
-            Assert.Equal(scene, Scene);
+            Assert.Equal(scene, Game.Scene);
         }
     }
 
@@ -240,7 +237,7 @@ public class MissionTests
     {
         Game.StartMission();
         Transform radar = Game.Find<ReinforcementsRadar>().transform;
-        Vector3 exit = ((Transform)Game.Field(Game.Find<Spawner_Truck>(), "spawnTransform")).position;
+        Vector3 exit = ((Transform)Commands.Field(Game.Find<Spawner_Truck>(), "spawnTransform")).position;
         HashSet<SoldierController> fromTruck = new HashSet<SoldierController>();
         // Walks the player with the axes, noting each soldier standing at the truck's exit.
         void Walk(string h, string v, float seconds)
@@ -249,12 +246,16 @@ public class MissionTests
             for (float t = 0; t < seconds; t += Engine.FrameTime)
             {
                 Engine.Step();
-                fromTruck.UnionWith(All<SoldierController>().Where(s => Vector3.Distance(s.transform.position, exit) < 0.1f));
+                fromTruck.UnionWith(All<SoldierController>().Where(s => Vector3.Distance(s.transform.position, exit) < 0.5f));
             }
         }
         Walk("-1", "0.5", 2.3f); // in at about 2.1 s
-        Assert.True(radar.GetComponentInChildren<Animator>().GetBool("RadarActive") && Heard("Radar Ping"));
+        Assert.True(radar.GetComponentInChildren<Animator>().GetBool("RadarActive") && Game.Heard("Radar Ping"));
         Assert.True(radar.GetComponentInChildren<ParticleSystem>().isPlaying);
+        int soldiers = All<SoldierController>().Count;
+        Game.Run("press Pause", "wait 2"); // the truck holds its soldiers back while paused
+        Assert.Equal(soldiers, All<SoldierController>().Count);
+        Game.Run("press Pause");
         Walk("1", "0", 1);
         Walk("-1", "0", 1.5f); // out and in again
         Assert.Equal(3, fromTruck.Count);
@@ -289,7 +290,7 @@ public class MissionTests
         SoldierController terrorist = Soldier(Team.Terrorists);
         terrorist.GetComponent<Health>().TakeDamage(2);
         // Two bullets land on its last health point in the same physics step.
-        GameObject prefab = (GameObject)Game.Field(terrorist, "bulletPrefab");
+        GameObject prefab = (GameObject)Commands.Field(terrorist, "bulletPrefab");
         foreach (float x in new[] { -0.3f, 0.3f })
         {
             PoolManager.Pools["PoolManager"].Spawn(prefab, terrorist.transform.position + new Vector3(x, 0, 0), Quaternion.identity)

@@ -8,16 +8,6 @@ public class TitleTests
 {
     const string Music = "ConquestCombat.sav?tag=MusicVolume", Sfx = "ConquestCombat.sav?tag=SFXVolume";
 
-    static int Scene { get { return SceneManager.GetActiveScene().buildIndex; } }
-
-    static bool Sounding(string clip)
-    {
-        return System.Array.Exists(Object.FindObjectsOfType(typeof(AudioSource)),
-            a => ((AudioSource)a).isPlaying && ((AudioSource)a).clip.name.StartsWith(clip));
-    }
-
-    static object UIField(string name) { return Game.Field(Camera.main.GetComponent<UIManager>(), name); }
-
     [Fact]
     public void G1_TitleSequenceEndsWithClickableMenu()
     {
@@ -27,7 +17,7 @@ public class TitleTests
         Assert.True(Game.UI("logoBG").activeSelf);
         Assert.False(Game.UI("logoConquest").activeSelf);
         Game.Run("wait 0.6");
-        Assert.True(((ParticleSystem[])UIField("bulletHitsRound1"))[0].isPlaying && ((ParticleSystem)UIField("smokeParticles")).isPlaying && Sounding("Gunshot"));
+        Assert.True(((ParticleSystem[])Game.Ui("bulletHitsRound1"))[0].isPlaying && ((ParticleSystem)Game.Ui("smokeParticles")).isPlaying && Game.Heard("Gunshot"));
         Game.Run("wait 3.4");
         Assert.False(Game.UI("menuPanel").activeSelf);
         Assert.DoesNotContain("clicked", Game.Run("click Button_StartGame"));
@@ -43,9 +33,9 @@ public class TitleTests
         Game.Run("wait 6", "click Button_StartGame", "wait 0.2");
         Assert.InRange(Game.UI("menuPanel").transform.localScale.x, 0.01f, 0.99f);
         Game.Run("wait 0.5");
-        Assert.True(Scene == 0 && Game.Find<Prime31.TransitionKit.TransitionKit>());
+        Assert.True(Game.Scene == 0 && Game.Find<Prime31.TransitionKit.TransitionKit>());
         Game.Run("wait 0.3");
-        Assert.Equal(1, Scene);
+        Assert.Equal(1, Game.Scene);
     }
 
     [Fact]
@@ -99,36 +89,32 @@ public class TitleTests
     {
         Game.Load(2);
         var complete = Game.Find<GameComplete>();
-        var m1 = (TextMeshProUGUI)Game.Field(complete, "finalTextMessage1");
-        var m2 = (TextMeshProUGUI)Game.Field(complete, "finalTextMessage2");
+        var m1 = (TextMeshProUGUI)Commands.Field(complete, "finalTextMessage1");
+        var m2 = (TextMeshProUGUI)Commands.Field(complete, "finalTextMessage2");
         Game.Run("wait 2.2");
         Assert.InRange(m1.text.Length, 1, 20);
-        Assert.True(m2.text == "" && Sounding("Final Narration 1"));
+        Assert.True(m2.text == "" && Game.Heard("Final Narration 1"));
         Game.Run("press Fire", "wait 3");
-        Assert.True(m1.text == "The terrorists are defeated." && m2.text.Length > 0 && Sounding("Final Narration 2"));
-        Assert.False(((GameObject)Game.Field(complete, "fireToContinue")).activeSelf);
+        Assert.True(m1.text == "The terrorists are defeated." && m2.text.Length > 0 && Game.Heard("Final Narration 2"));
+        Assert.False(((GameObject)Commands.Field(complete, "fireToContinue")).activeSelf);
         Game.Run("wait 2");
-        Assert.True(m2.text == "Thank you for playing." && ((GameObject)Game.Field(complete, "fireToContinue")).activeSelf);
-        Assert.Equal(2, Scene);
+        Assert.True(m2.text == "Thank you for playing." && ((GameObject)Commands.Field(complete, "fireToContinue")).activeSelf);
+        Assert.Equal(2, Game.Scene);
         Game.Run("press Fire", "wait 1");
-        Assert.Equal(0, Scene);
+        Assert.Equal(0, Game.Scene);
     }
 
     [Fact]
     public void G17_F8WritesEnlargedScreenshotOnceEnabled()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "shots-" + System.Guid.NewGuid().ToString("N"));
-        string old = Application.dataPath;
-        Application.dataPath = Path.Combine(dir, "Assets");
         Game.Load(0);
+        string shots = Path.Combine(Game.SaveFolder, "screenshots");
         Game.Run("press F8");
-        Assert.False(Directory.Exists(Path.Combine(dir, "screenshots")));
+        Assert.False(Directory.Exists(shots));
         Game.Run("enable Showcase_HDScreenshots");
         Game.Find<Showcase_HDScreenshots>().enlarge = 2;
         Game.Run("press F8");
-        byte[] png = File.ReadAllBytes(Assert.Single(Directory.GetFiles(Path.Combine(dir, "screenshots"), "Screen_*.png")));
-        Directory.Delete(dir, true);
-        Application.dataPath = old;
+        byte[] png = File.ReadAllBytes(Assert.Single(Directory.GetFiles(shots, "Screen_*.png")));
         int At(int i) { return png[i] << 24 | png[i + 1] << 16 | png[i + 2] << 8 | png[i + 3]; }
         Assert.Equal(new[] { 2 * Screen.width, 2 * Screen.height }, new[] { At(16), At(20) });
     }

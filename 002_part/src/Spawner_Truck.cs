@@ -23,6 +23,12 @@ public class Spawner_Truck : MonoBehaviour
     {
         for (int i = 0; i < reinforcementCount; i++)
         {
+            // Timing runs on through the pause, so the truck holds its soldiers back until the game resumes.
+            while (GlobalManager.instance.gamePaused)
+            {
+                yield return 0;
+            }
+
             // Every character prefab needs a SoldierController.
             GameObject go = Instantiate(characters[UnityEngine.Random.Range(0, characters.Length)], spawnTransform.position, spawnTransform.rotation);
             go.GetComponent<SoldierController>().moveDirInt = soldierMoveDir;

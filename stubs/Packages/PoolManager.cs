@@ -36,7 +36,6 @@ namespace PathologicalGames
 
         public Transform Spawn(GameObject prefab, Vector3 pos, Quaternion rot)
         {
-            despawned.RemoveAll(t => !t);
             Transform item = despawned.Find(t => prefabOf[t] == prefab);
             if (item)
             {

@@ -23,7 +23,6 @@ public static class SoundManager
     {
         var go = new GameObject("SFX");
         go.transform.position = location;
-        if (parent) go.transform.SetParent(parent);
         var source = go.AddComponent<AudioSource>();
         source.clip = clip;
         source.volume = volume;

@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         internal static Object Clone(Object original, Vector3? position = null, Quaternion? rotation = null)
         {
+            if (!original) { throw new ArgumentException("The Object you want to instantiate is null."); }
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy;

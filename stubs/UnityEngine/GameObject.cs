@@ -29,7 +29,6 @@ namespace UnityEngine
             }
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return myTransform; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
@@ -54,15 +53,6 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
-            if (c is RectTransform)
-            {
-                RectTransform rect = (RectTransform)c;
-                rect.TakeOver(myTransform);
-                components[components.IndexOf(myTransform)] = rect;
-                rect.owner = this;
-                myTransform = rect;
-                return rect;
-            }
             Attach(c);
             if (c is MonoBehaviour) { World.Activate(this, false); }
             return c;
@@ -125,7 +115,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
             { Debug.LogError("SendMessage " + methodName + " has no receiver!"); }
         }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
     }
 
     public class Component : Object
@@ -174,7 +163,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             Coroutine co = new Coroutine { routine = routine, resumeFrame = Time.frameCount + 1 };
-            if (World.Step(this, co)) { coroutines.Add(co); }
+            if (World.Step(co)) { coroutines.Add(co); }
             return co;
         }
     }

@@ -48,7 +48,6 @@ namespace UnityEngine
     {
         public Vector3 point;
         public float distance;
-        public Collider collider;
     }
 
     public static class Physics
@@ -159,7 +158,7 @@ namespace UnityEngine
                 if (d >= 0 && d <= maxDistance && (!found || d < hitInfo.distance))
                 {
                     found = true;
-                    hitInfo = new RaycastHit { point = origin + direction * d, distance = d, collider = c };
+                    hitInfo = new RaycastHit { point = origin + direction * d, distance = d };
                 }
             }
             return found;

@@ -61,7 +61,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [NonSerialized] bool playing, paused;
-        public float duration = 1f;
+        internal float duration = 1f;
 
         public struct MainModule
         {

@@ -14,7 +14,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
+        public Transform parent { get { return parentTransform; } }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -25,17 +25,6 @@ namespace UnityEngine
             if (newParent != null) { newParent.children.Add(this); }
             if (worldPositionStays) { position = p; rotation = r; }
             World.Activate(gameObject);
-        }
-
-        internal void TakeOver(Transform old)
-        {
-            localPosition = old.localPosition;
-            localRotation = old.localRotation;
-            localScale = old.localScale;
-            parentTransform = old.parentTransform;
-            if (parentTransform != null) { parentTransform.children[parentTransform.children.IndexOf(old)] = this; }
-            children.AddRange(old.children);
-            foreach (Transform c in children) { c.parentTransform = this; }
         }
 
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
