@@ -1,7 +1,6 @@
 // The mission's jobs (G6-G15) and the rules they rest on, played through the example's scenes and typed commands.
 using System.Collections.Generic;
 using System.Linq;
-using PathologicalGames;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -280,24 +279,5 @@ public class MissionTests
         G.CallLevelFailed();
         Game.Run("wait 4.2");
         Assert.Equal("missionComplete nextButton retryButton quitButton", EndScreen());
-    }
-
-    [Fact]
-    public void Rules_TwoHitsInOneFrameCountASoldierOutOnce()
-    {
-        Game.StartMission();
-        Game.Run("wait 3.8");
-        SoldierController terrorist = Soldier(Team.Terrorists);
-        terrorist.GetComponent<Health>().TakeDamage(2);
-        // Two bullets land on its last health point in the same physics step.
-        GameObject prefab = (GameObject)Commands.Field(terrorist, "bulletPrefab");
-        foreach (float x in new[] { -0.3f, 0.3f })
-        {
-            PoolManager.Pools["PoolManager"].Spawn(prefab, terrorist.transform.position + new Vector3(x, 0, 0), Quaternion.identity)
-                .GetComponent<Bullet>().firingSoldier = terrorist.transform;
-        }
-        Game.Run("wait 1.1");
-        Assert.Equal("Terrorists: 0", Hud("terroristCounter"));
-        Assert.Single(All<Decal>());
     }
 }

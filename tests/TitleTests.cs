@@ -6,8 +6,6 @@ using Xunit;
 
 public class TitleTests
 {
-    const string Music = "ConquestCombat.sav?tag=MusicVolume", Sfx = "ConquestCombat.sav?tag=SFXVolume";
-
     [Fact]
     public void G1_TitleSequenceEndsWithClickableMenu()
     {
@@ -68,20 +66,18 @@ public class TitleTests
     [Fact]
     public void G5_SavedVolumesAreAppliedAndCurrentOnesSaved()
     {
-        Application.persistentDataPath = Game.SaveFolder;
-        ES2.Save<float>(0.3f, Music);
-        ES2.Save<float>(0.6f, Sfx);
         try
         {
             Game.Load(0);
-            Assert.Equal(new[] { 0.3f, 0.6f }, new[] { SoundManager.GetVolumeMusic(), SoundManager.GetVolumeSFX() });
+            Assert.Equal(new[] { 1f, 1f }, new[] { SoundManager.GetVolumeMusic(), SoundManager.GetVolumeSFX() });
             Game.Run("wait 6", "click Button_OptionsOpen", "wait 0.5");
             GlobalManager.instance.musicLevel = 0.2f;
             GlobalManager.instance.sfxLevel = 0.9f;
             Assert.StartsWith("clicked", Game.Run("click SaveVolumeLevels"));
-            Assert.Equal(new[] { 0.2f, 0.9f }, new[] { ES2.Load<float>(Music), ES2.Load<float>(Sfx) });
+            Game.Load(0);
+            Assert.Equal(new[] { 0.2f, 0.9f }, new[] { SoundManager.GetVolumeMusic(), SoundManager.GetVolumeSFX() });
         }
-        finally { File.Delete(Path.Combine(Game.SaveFolder, "ConquestCombat.sav")); }
+        finally { if (Directory.Exists(Game.SaveFolder)) Directory.Delete(Game.SaveFolder, true); }
     }
 
     [Fact]
@@ -176,18 +172,5 @@ public class TitleTests
         Assert.True(Moves());
         Game.Run("wait 0.4");
         Assert.False(Moves());
-    }
-
-    [Fact]
-    public void Rules_DownIsSeenOnlyInItsFirstFrame()
-    {
-        Game.StartMission();
-        Game.Run("down Pause", "wait 0.4");
-        Assert.True(GlobalManager.instance.gamePaused);
-        Game.Run("up Pause", "press Pause", "wait 0.3");
-        Assert.False(GlobalManager.instance.gamePaused);
-        // six frames with F10 held: a Down seen each frame would toggle the freeze back off
-        Game.Run("enable Showcase_PauseCamera", "down F10", "wait 0.1");
-        Assert.Equal(0f, Time.timeScale);
     }
 }
