@@ -214,6 +214,9 @@ public class MissionTests
         Assert.Equal(new Vector3(0, 0, 30), body.velocity);
         Assert.Equal(b.z + 0.6f, bullet.position.z, 3);
         Assert.True(ally.enabled && ally.transform.position.z > a.z);
+        Game.Run("wait 5"); // bullets go back to the pool and come out again
+        List<Rigidbody> cached = Game.Find<LevelManager>().activePauseRigidbodies;
+        Assert.True(cached.Count == cached.Distinct().Count() && cached.All(r => r.gameObject.activeInHierarchy));
 
         foreach (var (menu, scene) in new[] { ("Restart", 1), ("Quit", 0) })
         {
@@ -229,6 +232,12 @@ public class MissionTests
             Assert.False(ui);
             Assert.Equal(scene, Game.Scene);
         }
+
+        // Resumed with a confirmation open inside the pause panel: the next pause shows no confirmation.
+        Game.StartMission();
+        Game.UI("restartConfirmationPanel").transform.SetParent(Game.UI("pausePanel").transform);
+        Game.Run("press Pause", "wait 0.3", "click Button_PauseRestartConfirmationOpen", "wait 0.3", "press Pause", "wait 0.3", "press Pause", "wait 0.3");
+        Assert.True(Shown("pausePanel") && !Shown("restartConfirmationPanel"));
     }
 
     [Fact]

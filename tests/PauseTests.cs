@@ -152,9 +152,13 @@ public class PauseTests
         Assert.False(off.enabled || stopped.isPlaying);
 
         var doomed = go.AddComponent<TrailRenderer>();
+        var gone = go.AddComponent<ParticleSystem>();
+        gone.Play();
         var listing = new PausingListing(c);
-        listing.SetSelectedList(PauseInclusion.Pause).Add(new TrailRendererPauseInterpreter(doomed));
+        listing.SetSelectedList(PauseInclusion.Pause).AddRange(new IPauseProtocolInterpreter[] {
+            new TrailRendererPauseInterpreter(doomed), new ParticleSystemPauseInterpreter(gone) });
         Object.Destroy(doomed);
+        Object.Destroy(gone);
         Engine.Step();
         Assert.False(listing.IsValid());
         listing.Pause();

@@ -66,7 +66,7 @@ namespace WelnoVan.PauseTypes
             // only one copy per excluded entry.
             foreach (IPauseProtocolInterpreter pause_data in pauseInterpreterList)
             {
-                if (pause_data.ShouldPause() && pause_data.IsValid()) //check valid here, not when were sent here
+                if (pause_data.IsValid() && pause_data.ShouldPause()) //check valid here, not when were sent here
                 { currentlyPauseList.Add(pause_data); }
             }
 

@@ -13,7 +13,7 @@ public class CachePauseVelocity : MonoBehaviour
 
 	void OnDisable () {
 		// 로딩화면 같은 비활성화시에는 오류 남. 
-		if(this.gameObject.activeInHierarchy){
+		if(this.gameObject.scene.isLoaded){
 			if (GameObject.FindGameObjectWithTag ("LevelManager")) {
 				GameObject.FindGameObjectWithTag ("LevelManager").GetComponent<LevelManager> ().RemoveRigidbodyFromList(GetComponent<Rigidbody>());
 			}

@@ -399,14 +399,14 @@ public class UIManager : MonoBehaviour
         }
         else
         {
-            LeanTween.rotateAround(optionsPanel, transform.up, -90f, 0.25f).setEase(LeanTweenType.easeInOutQuad);
+            LeanTween.rotateAround(optionsPanel, transform.up, -90f, flipTime).setEase(LeanTweenType.easeInOutQuad);
             yield return Timing.WaitForSeconds(flipTime);
             // This is the mirror of the opening flip: -270 plus -90 gives -360, so the menu ends
             // facing front.
             menuPanel.transform.localRotation = Quaternion.Euler(new Vector3(0f, -270f, 0f));
             menuPanel.SetActive(true);
             optionsPanel.SetActive(false);
-            LeanTween.rotateAround(menuPanel, transform.up, -90f, 0.25f).setEase(LeanTweenType.easeInOutQuad);
+            LeanTween.rotateAround(menuPanel, transform.up, -90f, flipTime).setEase(LeanTweenType.easeInOutQuad);
             yield return Timing.WaitForSeconds(flipTime);
         }
 
@@ -526,9 +526,9 @@ public class UIManager : MonoBehaviour
             pauseBG.SetActive(false);
             pausedText.SetActive(false);
             pausePanel.SetActive(false);
-            if (restartConfirmationPanel.activeInHierarchy)
+            if (restartConfirmationPanel.activeSelf)
                 restartConfirmationPanel.SetActive(false);
-            if (quitConfirmationPanel.activeInHierarchy)
+            if (quitConfirmationPanel.activeSelf)
                 quitConfirmationPanel.SetActive(false);
         }
 

@@ -31,6 +31,8 @@ namespace UnityEngine
 
         public Transform transform { get { return myTransform; } }
         public bool activeSelf { get { return active; } }
+        /// <summary>Not loaded while the scene is being unloaded.</summary>
+        public SceneManagement.Scene scene { get { return new SceneManagement.Scene { buildIndex = World.activeScene, isLoaded = !World.unloading }; } }
         public bool activeInHierarchy
         {
             get { return active && !destroyed && (myTransform.parent == null || myTransform.parent.gameObject.activeInHierarchy); }

@@ -70,7 +70,7 @@ namespace UnityEngine
         }
 
         public MainModule main { get { return new MainModule { system = this }; } }
-        public bool isPlaying { get { return playing; } }
+        public bool isPlaying { get { if (destroyed) { throw new MissingReferenceException(name + " has been destroyed"); } return playing; } }
         public bool isPaused { get { return paused; } }
         public void Play() { playing = true; paused = false; }
         public void Stop() { playing = false; paused = false; }

@@ -117,6 +117,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex;
+        public bool isLoaded;
     }
 
     public static class SceneManager
