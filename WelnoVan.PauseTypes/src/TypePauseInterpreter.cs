@@ -378,19 +378,19 @@ namespace WelnoVan.PauseTypes
 
     public struct ParticleEmitterPauseInterpreter : IPauseProtocolInterpreter
     {
-        ParticleEmitter myParticleSystem;
+        ParticleEmitter myParticleEmitter;
         string myName;
 
         public ParticleEmitterPauseInterpreter(ParticleEmitter component)
         {
             if (component)
             {
-                myParticleSystem = component;
+                myParticleEmitter = component;
                 myName = component.gameObject.name + " " + typeof(ParticleEmitter).ToString();
             }
             else
             {
-                myParticleSystem = null;
+                myParticleEmitter = null;
                 myName = "";
                 Debug.LogWarning("ParticleEmitterPauseInterpreter, ParticleEmitter missing");
             }
@@ -403,7 +403,7 @@ namespace WelnoVan.PauseTypes
 
         public bool IsValid()
         {
-            if (!myParticleSystem)
+            if (!myParticleEmitter)
             {
                 Debug.LogWarning(GetName() + " particle emitter missing");
                 return false;
@@ -416,26 +416,26 @@ namespace WelnoVan.PauseTypes
         /// Emitters pause by disabling, so only ones enabled at refresh time are included.
         /// </summary>
         public bool ShouldPause()
-        { return myParticleSystem.enabled; }
+        { return myParticleEmitter.enabled; }
 
         public void Pause()
-        { myParticleSystem.enabled = false; }
+        { myParticleEmitter.enabled = false; }
 
         public void Unpause()
-        { myParticleSystem.enabled = true; }
+        { myParticleEmitter.enabled = true; }
 
 
         public override bool Equals(object obj)
         {
             if (typeof(ParticleEmitterPauseInterpreter) == obj.GetType())
-            { return ((ParticleEmitterPauseInterpreter)obj).myParticleSystem == myParticleSystem; }
+            { return ((ParticleEmitterPauseInterpreter)obj).myParticleEmitter == myParticleEmitter; }
 
             return false;
         }
 
         public override int GetHashCode()
         {
-            return myParticleSystem.GetHashCode();
+            return myParticleEmitter.GetHashCode();
         }
 
 	    public void SendMessage( string message, PauseMessageParameter parameter, SendMessageOptions options ) {}
