@@ -118,8 +118,8 @@ public class Spawner_Structure : MonoBehaviour
         if (destroyParticles) // play destroy particles
         {
             // The pooled effect is despawned after one run of its particle duration.
-            Transform tempBolt = PoolManager.Pools["PoolManager"].Spawn(destroyParticles, transform.position, Quaternion.Euler(new Vector3(90, 0, 0)));
-            PoolManager.Pools["PoolManager"].Despawn(tempBolt, tempBolt.GetComponent<ParticleSystem>().main.duration);
+            Transform destroyEffect = PoolManager.Pools["PoolManager"].Spawn(destroyParticles, transform.position, Quaternion.Euler(new Vector3(90, 0, 0)));
+            PoolManager.Pools["PoolManager"].Despawn(destroyEffect, destroyEffect.GetComponent<ParticleSystem>().main.duration);
         }
 
         if (destroySounds.Length != 0) // play destoy sounds
