@@ -5,16 +5,15 @@ using System.Linq;
 
 using PathologicalGames;
 
-/// <summary>
-/// Manages the level initialization, sets the level's narration and starting camera.
-/// Also manages the list of NavPoints, sorted by name.
-/// </summary>
-
 using UnityEngine.SceneManagement;
 
 using WelnoVan;
 using MovementEffects;
 
+/// <summary>
+/// Manages the level initialization, sets the level's narration and starting camera.
+/// Also manages the list of NavPoints, sorted by name.
+/// </summary>
 public class LevelManager : MonoBehaviour {
 
     [SerializeField]
@@ -50,7 +49,7 @@ public class LevelManager : MonoBehaviour {
     /// </summary>
     void Awake() {
         if(FindObjectOfType(typeof(GlobalManager)) == null) {
-            GameObject tempGlobal = Instantiate(globalManager, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject tempGlobal = Instantiate(globalManager, Vector3.zero, Quaternion.identity);
             tempGlobal.name = "GlobalManager";
         }
             /* For each navpoint, insert them into our temp List<>, 
