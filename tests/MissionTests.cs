@@ -1,4 +1,4 @@
-// The mission's jobs (G6-G15) and the rules they rest on, played through the example's scenes and typed commands.
+// The mission's jobs and the rules they rest on, played through the example's scenes and typed commands.
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
